@@ -127,6 +127,7 @@ public class OptionsMenu : MonoBehaviour
                 qualityDropdown.value = value;
 
             PlayerPrefs.SetInt("Quality", value);
+            QualitySettings.SetQualityLevel(value);
         }
     }
 
@@ -141,6 +142,7 @@ public class OptionsMenu : MonoBehaviour
                 resolutionDropdown.value = value;
 
             PlayerPrefs.SetInt("Resolution", value);
+            Screen.SetResolution(resolutions[value].width, resolutions[value].height, Screen.fullScreen);
         }
     }
 
@@ -231,8 +233,7 @@ public class OptionsMenu : MonoBehaviour
         // The fallback is the getter, which reads the same key, so a missing key still yields 0.
         currentResolutionIndex = PlayerPrefs.GetInt("Resolution", currentResolutionIndex);
 
-        // Master volume and sensitivity are not reapplied here; they reach the mixer and
-        // controller only through defaults or slider changes.
+        masterVolume = PlayerPrefs.GetFloat("Master");
         musicVolume = PlayerPrefs.GetFloat("Music");
         soundVolume = PlayerPrefs.GetFloat("Sound");
         fullscreen = PlayerPrefs.GetInt("Fullscreen") == 0 ? true : false;
@@ -240,10 +241,14 @@ public class OptionsMenu : MonoBehaviour
         // 60.
         fpsLimit = PlayerPrefs.GetInt("FPSLimit");
         vSync = PlayerPrefs.GetInt("VSync") == 1 ? true : false;
+        sensitivity = PlayerPrefs.GetFloat("Sensitivity");
     }
 
     void SetValuesInUI()
     {
+        audioButton?.onClick.AddListener(() => ChangeMenu(0));
+        videoButton?.onClick.AddListener(() => ChangeMenu(1));
+
         if (masterSlider != null)
             masterSlider.onValueChanged.AddListener(SetVolumeMaster);
 

@@ -156,6 +156,8 @@ public class StoryManager : MonoBehaviour
 
         if (descriptionQueue.Count <= 0)
         {
+            // Its event has fired above, so EndText must not fire it again.
+            currentStory = null;
             EndText();
             return;
         }
@@ -182,6 +184,7 @@ public class StoryManager : MonoBehaviour
             AudioManager.Instance.StopSound(currentStory.name, this);
         }
         else AudioManager.Instance.StopSound(dialogueSound, this);
+        currentStory = null;
 
         StopAllCoroutines();
 
@@ -241,7 +244,7 @@ public class StoryManager : MonoBehaviour
             // The camera takes only the pitch and the player body only the yaw of the target
             // direction.
             Vector3 look = new Vector3(qua.x, point.rotation.eulerAngles.y, point.rotation.eulerAngles.z);
-            Vector3 lookPlayer = new Vector3(player.rotation.eulerAngles.x, qua.y, player.rotation.eulerAngles.x);
+            Vector3 lookPlayer = new Vector3(player.rotation.eulerAngles.x, qua.y, player.rotation.eulerAngles.z);
 
             // The factor is speed * deltaTime, for example 5 * 0.016 = 0.08, so about 8% of the
             // remaining angle per frame.

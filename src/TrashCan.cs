@@ -14,11 +14,9 @@ public class TrashCan : MonoBehaviour
             Destroy(item.gameObject);
 
             AudioManager.Instance.PlaySound("Trash");
-        }
 
-        // Checked on every collision, so onAllDisposed fires again on each later hit once the list
-        // is empty.
-        if(disposableItems.Count == 0)
-            onAllDisposed?.Invoke();
+            if(disposableItems.Count == 0)
+                onAllDisposed?.Invoke();
+        }
     }
 }
