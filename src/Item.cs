@@ -13,7 +13,9 @@ public class Item : MonoBehaviour
     [SerializeField] private float reach = 3f;
     [SerializeField] private float holdDistance = 1.5f;
     [SerializeField] private string interactText = "Pick up [Left Mouse]";
-    private bool holding;
+    // One item is carried at a time, and one press picks up or drops only one.
+    private static Item held;
+    private static int changedFrame;
 
     private void Start()
     {
@@ -30,23 +32,23 @@ public class Item : MonoBehaviour
 
     private void Update()
     {
-        if (holding)
+        if (held == this)
         {
             Transform view = Player.Controller.playerCamera.transform;
             transform.position = view.position + view.forward * holdDistance;
 
-            if (Input.GetButtonDown("Fire1"))
+            if (Input.GetButtonDown("Fire1") && changedFrame != Time.frameCount)
             {
                 Drop();
             }
             return;
         }
 
-        if (PlayerRaycast.Instance.DetectWithRaycast(collider, reach))
+        if (held == null && PlayerRaycast.Instance.DetectWithRaycast(collider, reach))
         {
             TextManager.Instance.ChangeText(interactText);
 
-            if (Input.GetButtonDown("Fire1"))
+            if (Input.GetButtonDown("Fire1") && changedFrame != Time.frameCount)
             {
                 PickUp();
             }
@@ -55,7 +57,8 @@ public class Item : MonoBehaviour
 
     private void PickUp()
     {
-        holding = true;
+        held = this;
+        changedFrame = Time.frameCount;
         wasHold = true;
         rb.isKinematic = true;
         collider.enabled = false;
@@ -63,7 +66,8 @@ public class Item : MonoBehaviour
 
     private void Drop()
     {
-        holding = false;
+        held = null;
+        changedFrame = Time.frameCount;
         collider.enabled = true;
         rb.isKinematic = false;
     }
