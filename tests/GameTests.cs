@@ -137,22 +137,21 @@ public class GameTests : Play
     public void TheTrashCanTakesTheListedItemsAndTellsOnce()
     {
         House();
-        foreach (string item in new[] { "Bottle", "Can" })
-        {
-            Assert.Contains("looking at " + item, Do("mouse -22.5 0"));
-            Do("press Fire1");
-            Do("mouse -22.5 0");
-            Do("press Fire1");
-            Do("wait 0.1");
-            Assert.DoesNotContain(Object.FindObjectsOfType<Item>(), i => i.name == item);
-            Do("mouse 45 0");
-        }
+        Assert.Contains("looking at Bottle", Do("mouse -22.5 0"));
+        Do("press Fire1");
+        Do("mouse -22.5 0");
+        Do("press Fire1");
+        Assert.Contains("looking at Can", Do("mouse 22.5 0"));
+        Do("press Fire1");
+        Do("mouse -22.5 0");
+        Do("press Fire1");
+        Do("wait 0.1");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Item>(), i => i.name == "Bottle" || i.name == "Can");
         Assert.Contains("(sound: Trash)", Log.ToString());
         Do("wait 3");
         Assert.DoesNotContain("Story:", Do("click Continue"));
 
         // Walking into the can afterwards tells nothing more.
-        Do("mouse -45 0");
         Do("move 0 1 0.5");
         Assert.DoesNotContain("Story:", Do("wait 0.5"));
     }
