@@ -116,7 +116,7 @@ public static class Commands
     {
         StringBuilder screen = new StringBuilder("== " + SceneManager.GetActiveScene().name);
         screen.Append(Cursor.lockState == CursorLockMode.None ? " | cursor free" : " | cursor locked");
-        if (Time.timeScale == 0f)
+        if (PauseMenu.Instance && PauseMenu.Instance.isPaused)
             screen.Append(" | paused");
         if (Object.FindObjectOfType<FadeScreen>()?.GetComponent<Image>() is Image fade && fade.color.a > 0f)
             screen.Append($" | fade {fade.color.a * 100f:0}%");
