@@ -105,11 +105,11 @@ public static class Scenes
         // The monster's spots are far off on the four sides.
         Collider monster = Body("Monster", new Vector3(0f, 0f, -30f), 0.2f);
         Canvas warning = NewCanvas("Warning");
-        monster.gameObject.AddComponent<MonsterAI>().Set("animator", monster.gameObject.AddComponent<Animator>(), "monsterCollider", monster,
+        MonsterAI monsterAI = monster.gameObject.AddComponent<MonsterAI>().Set("animator", monster.gameObject.AddComponent<Animator>(), "monsterCollider", monster,
             "canvas", warning, "transforms", new[] { new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, -12f), new Vector3(14f, 0f, 0f), new Vector3(-16f, 0f, 0f) }
-                .Select((position, i) => new MonsterAI.MonsterPos { transform = Spot("Spot " + (i + 1), position) }).ToArray())
-            .warningTexts = new[] { Text("Warning 1", warning.gameObject, ""), Text("Warning 2", warning.gameObject, ""), Text("Warning 3", warning.gameObject, "") };
-        monster.GetComponent<MonsterAI>().canvasRect = warning.transform as RectTransform;
+                .Select((position, i) => new MonsterAI.MonsterPos { transform = Spot("Spot " + (i + 1), position) }).ToArray());
+        monsterAI.warningTexts = new[] { Text("Warning 1", warning.gameObject, ""), Text("Warning 2", warning.gameObject, ""), Text("Warning 3", warning.gameObject, "") };
+        monsterAI.canvasRect = warning.transform as RectTransform;
 
         PauseMenu pause = new GameObject("PauseMenu").AddComponent<PauseMenu>();
         GameObject pauseCanvas = NewCanvas("Pause").gameObject;
