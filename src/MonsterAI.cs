@@ -95,7 +95,7 @@ public class MonsterAI : MonoBehaviour
         Detection();
         Move();
 
-        if (currentTransform.lookAtPlayer)
+        if (currentTransform != null && currentTransform.lookAtPlayer)
         {
             Vector3 targetDirection = Player.Controller.transform.position - monster.position;
             targetDirection.y = 0f;
@@ -189,6 +189,12 @@ public class MonsterAI : MonoBehaviour
 
     private void Attack()
     {
+        // One attack per monster: contact or a held item during the attack starts no other.
+        if (attacking)
+        {
+            return;
+        }
+
         attacking = true;
         StartCoroutine(AttackAnimation());
     }
@@ -260,10 +266,16 @@ public class MonsterAI : MonoBehaviour
             MonsterPos targetTransform = NearestTransform(playerInTarget);
             // Spots inside the camera frustum are excluded one by one, so the monster never
             // appears in view; the nearest remaining spot beyond minDistanceFromPlayer wins.
-            while (PlayerRaycast.Instance.DetectWithCameraFrustum(targetTransform.transform.GetComponent<Collider>(), 1000f))
+            while (targetTransform != null && PlayerRaycast.Instance.DetectWithCameraFrustum(targetTransform.transform.GetComponent<Collider>(), 1000f))
             {
                 playerInTarget.Add(targetTransform.transform);
                 targetTransform = NearestTransform(playerInTarget);
+            }
+
+            // With no spot left, the monster stays where it is.
+            if (targetTransform == null)
+            {
+                return;
             }
 
             currentTransform = targetTransform;

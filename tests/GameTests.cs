@@ -98,6 +98,10 @@ public class GameTests : Play
         Assert.False(PauseMenu.Instance.disablePause);
         Do("wait 1");
         Assert.True(PauseMenu.Instance.disablePause);
+
+        // The touch goes on during the attack, which starts no other.
+        Do("wait 1");
+        Assert.Equal(2, Log.ToString().Split("(sound: Jumpscare)").Length - 1);
     }
 
     [Fact]
