@@ -100,6 +100,8 @@ public class PauseMenu : MonoBehaviour
     public void MainMenu()
     {
         ButtonSound();
+        // Time, movement and the cursor are given back before the menu loads.
+        Unpause();
         SceneManager.LoadScene("MainMenu");
     }
 

@@ -34,6 +34,7 @@ public class GameTests : Play
         AudioManager audio = AudioManager.Instance;
         Do("press Pause");
         Assert.StartsWith("== MainMenu | cursor free", Do("click Main Menu"));
+        Assert.Equal(1f, Time.timeScale);
         Assert.Same(audio, Object.FindObjectsOfType<AudioManager>().Single());
         Do("click About");
         Assert.Contains("(sound: Button)", Log.ToString());
