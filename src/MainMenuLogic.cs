@@ -160,8 +160,10 @@ public class MainMenuLogic : MonoBehaviour
         {
             options.enabled = false;
         }
-        // Unlike options, the about canvas is assumed to exist here.
-        about.enabled = false;
+        if (about != null)
+        {
+            about.enabled = false;
+        }
 
         main.enabled = true;
 
