@@ -262,14 +262,14 @@ public class MonsterAI : MonoBehaviour
         // yet).
         if (currentTransform == null || !IsPlayerDetected(currentTransform.transform))
         {
-            List<Transform> playerInTarget = new List<Transform>();
-            MonsterPos targetTransform = NearestTransform(playerInTarget);
+            List<Transform> spotsInView = new List<Transform>();
+            MonsterPos targetTransform = NearestTransform(spotsInView);
             // Spots inside the camera frustum are excluded one by one, so the monster never
             // appears in view; the nearest remaining spot beyond minDistanceFromPlayer wins.
             while (targetTransform != null && PlayerRaycast.Instance.DetectWithCameraFrustum(targetTransform.transform.GetComponent<Collider>(), 1000f))
             {
-                playerInTarget.Add(targetTransform.transform);
-                targetTransform = NearestTransform(playerInTarget);
+                spotsInView.Add(targetTransform.transform);
+                targetTransform = NearestTransform(spotsInView);
             }
 
             // With no spot left, the monster stays where it is.
@@ -296,11 +296,11 @@ public class MonsterAI : MonoBehaviour
         // obstacle doesn't hide the player.
         for (int i = 0; i < 50; i++)
         {
-            Vector3 temp = new Vector3(origin.position.x, origin.position.y + i * 0.1f, origin.position.z);
+            Vector3 rayOrigin = new Vector3(origin.position.x, origin.position.y + i * 0.1f, origin.position.z);
 
-            Vector3 direction = Player.Controller.transform.position - temp;
+            Vector3 direction = Player.Controller.transform.position - rayOrigin;
 
-            if (Physics.Raycast(new Ray(temp, direction), out RaycastHit hit))
+            if (Physics.Raycast(new Ray(rayOrigin, direction), out RaycastHit hit))
             {
                 if (hit.collider.tag == "Player")
                 {
@@ -317,17 +317,17 @@ public class MonsterAI : MonoBehaviour
         // Spots 1000 or more units from the player are never chosen.
         float nearestDistance = 1000;
         MonsterPos nearestTransform = null;
-        foreach (MonsterPos item in transforms)
+        foreach (MonsterPos spot in transforms)
         {
-            if (!exceptions.Contains(item.transform))
+            if (!exceptions.Contains(spot.transform))
             {
-                float distance = (Vector3.Distance(Player.Controller.transform.position, item.transform.position));
+                float distance = (Vector3.Distance(Player.Controller.transform.position, spot.transform.position));
                 if (distance < nearestDistance)
                 {
                     if (distance > minDistanceFromPlayer)
                     {
                         nearestDistance = distance;
-                        nearestTransform = item;
+                        nearestTransform = spot;
                     }
                 }
             }
@@ -344,13 +344,13 @@ public class MonsterAI : MonoBehaviour
     private void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.red;
-        foreach (MonsterPos item in transforms)
+        foreach (MonsterPos spot in transforms)
         {
-            Gizmos.DrawWireSphere(item.transform.position, minDistanceFromPlayer);
+            Gizmos.DrawWireSphere(spot.transform.position, minDistanceFromPlayer);
         }
     }
 
-    // wArning AníMaÓn
+    // Warning animation
     private void FinishWarningAnimation()
     {
         if (warningCoroutine != null)
@@ -382,20 +382,20 @@ public class MonsterAI : MonoBehaviour
 
         while (true)
         {
-            foreach (TMP_Text temp in pairs.Keys)
+            foreach (TMP_Text text in pairs.Keys)
             {
                 // Positions are relative to the canvas centre, spread over its full width and
                 // height.
                 Vector2 randomPos = new Vector2(Random.Range(0, canvasRect.rect.width) - (canvasRect.rect.width / 2),
                     Random.Range(0, canvasRect.rect.height) - (canvasRect.rect.height / 2));
 
-                temp.rectTransform.anchoredPosition = randomPos;
+                text.rectTransform.anchoredPosition = randomPos;
 
                 float randomScale = Random.Range(0.8f, 1.5f);
-                temp.transform.localScale = Vector3.one * randomScale;
+                text.transform.localScale = Vector3.one * randomScale;
 
                 float randomAlpha = Random.Range(0.5f, 1f);
-                temp.color = new Color(1f, 0f, 0f, randomAlpha);
+                text.color = new Color(1f, 0f, 0f, randomAlpha);
             }
 
             // The texts jump to new places every 0.05 s until stopped by FinishWarningAnimation.
