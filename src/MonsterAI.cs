@@ -211,20 +211,20 @@ public class MonsterAI : MonoBehaviour
             yield break;
         }
 
-        Vector3 targetPosition = new Vector3(target.position.x, monster.transform.position.y, target.position.z);
+        Vector3 targetPosition = new Vector3(target.position.x, monster.position.y, target.position.z);
 
         Vector2 target2d = new Vector2(targetPosition.x, targetPosition.z);
-        Vector2 monster2d = new Vector2(monster.transform.position.x, monster.transform.position.z);
+        Vector2 monster2d = new Vector2(monster.position.x, monster.position.z);
         AudioManager.Instance.PlaySound(jumpscareSound, 0);
 
         // Only horizontal distance counts, so differing heights can't stall the rush; it charges
         // at 30 units per second until within 1 unit.
         while (Vector2.Distance(target2d, monster2d) > 1f)
         {
-            monster.transform.position = Vector3.MoveTowards(monster.transform.position, targetPosition, 30f * Time.deltaTime);
+            monster.position = Vector3.MoveTowards(monster.position, targetPosition, 30f * Time.deltaTime);
 
             target2d = new Vector2(targetPosition.x, targetPosition.z);
-            monster2d = new Vector2(monster.transform.position.x, monster.transform.position.z);
+            monster2d = new Vector2(monster.position.x, monster.position.z);
 
             yield return null;
         }
@@ -238,7 +238,7 @@ public class MonsterAI : MonoBehaviour
 
             // Each frame for 5 s the CRT effect is eased toward a dim, tinted look at rate 10 per
             // second.
-            CRTCameraBehaviour crt = FindObjectOfType<BrewedInk.CRT.CRTCameraBehaviour>();
+            CRTCameraBehaviour crt = FindObjectOfType<CRTCameraBehaviour>();
             crt.data.colorScans.greenChannelMultiplier = Mathf.Lerp(crt.data.colorScans.greenChannelMultiplier, 0f, 10f * Time.deltaTime);
             crt.data.colorScans.redBlueChannelMultiplier = Mathf.Lerp(crt.data.colorScans.redBlueChannelMultiplier, 0.5f, 10f * Time.deltaTime);
             crt.data.maxColorChannels.red = (int)Mathf.Lerp(crt.data.maxColorChannels.red, 5, 10f * Time.deltaTime);
@@ -321,7 +321,7 @@ public class MonsterAI : MonoBehaviour
         {
             if (!exceptions.Contains(spot.transform))
             {
-                float distance = (Vector3.Distance(Player.Controller.transform.position, spot.transform.position));
+                float distance = Vector3.Distance(Player.Controller.transform.position, spot.transform.position);
                 if (distance < nearestDistance)
                 {
                     if (distance > minDistanceFromPlayer)
@@ -374,7 +374,7 @@ public class MonsterAI : MonoBehaviour
 
             warningTexts[i].text = randomMessage;
 
-            warningTexts[i].color = new Color(1f, 0f, 0f, 1f);
+            warningTexts[i].color = Color.red;
             warningTexts[i].transform.localScale = Vector3.one;
 
             pairs.Add(warningTexts[i], randomMessage);
