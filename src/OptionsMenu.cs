@@ -180,7 +180,7 @@ public class OptionsMenu : MonoBehaviour
     public bool fullscreen
     {
         // Stored inverted: 0 means fullscreen, 1 windowed, so a missing key reads as fullscreen.
-        get { return PlayerPrefs.GetInt("Fullscreen") == 0 ? true : false; }
+        get { return PlayerPrefs.GetInt("Fullscreen") == 0; }
         set
         {
             m_fullscreen = value;
@@ -236,11 +236,11 @@ public class OptionsMenu : MonoBehaviour
         masterVolume = PlayerPrefs.GetFloat("Master");
         musicVolume = PlayerPrefs.GetFloat("Music");
         soundVolume = PlayerPrefs.GetFloat("Sound");
-        fullscreen = PlayerPrefs.GetInt("Fullscreen") == 0 ? true : false;
+        fullscreen = PlayerPrefs.GetInt("Fullscreen") == 0;
         // Reads the stored value directly, so a missing key yields 0 here rather than the getter's
         // 60.
         fpsLimit = PlayerPrefs.GetInt("FPSLimit");
-        vSync = PlayerPrefs.GetInt("VSync") == 1 ? true : false;
+        vSync = PlayerPrefs.GetInt("VSync") == 1;
         sensitivity = PlayerPrefs.GetFloat("Sensitivity");
     }
 
