@@ -236,15 +236,15 @@ public class StoryManager : MonoBehaviour
         var player = Player.Controller.transform;
 
         Quaternion targetRotation = Quaternion.LookRotation(position - point.position);
-        Vector3 qua = new Vector3(0, 0, 0);
+        Vector3 targetAngles = Vector3.zero;
         while (point.rotation != targetRotation)
         {
             targetRotation = Quaternion.LookRotation(position - point.position);
-            qua = targetRotation.eulerAngles;
+            targetAngles = targetRotation.eulerAngles;
             // The camera takes only the pitch and the player body only the yaw of the target
             // direction.
-            Vector3 look = new Vector3(qua.x, point.rotation.eulerAngles.y, point.rotation.eulerAngles.z);
-            Vector3 lookPlayer = new Vector3(player.rotation.eulerAngles.x, qua.y, player.rotation.eulerAngles.z);
+            Vector3 look = new Vector3(targetAngles.x, point.rotation.eulerAngles.y, point.rotation.eulerAngles.z);
+            Vector3 lookPlayer = new Vector3(player.rotation.eulerAngles.x, targetAngles.y, player.rotation.eulerAngles.z);
 
             // The factor is speed * deltaTime, for example 5 * 0.016 = 0.08, so about 8% of the
             // remaining angle per frame.
